@@ -13,6 +13,10 @@ namespace CalroVex.CommonComponents.General
     {
     }
 
+    public class OwnerDrawInstrument : Instrument, IOwnerDrawInstrument
+    {
+    }
+
     public class DoubleRange
     {
         public DoubleRange(double min, double max)
