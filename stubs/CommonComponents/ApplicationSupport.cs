@@ -78,7 +78,6 @@ namespace CalroVex.CommonComponents.General
             }
         }
     }
-
 }
 
 namespace CalroVex.CommonComponents.ApplicationSupport
