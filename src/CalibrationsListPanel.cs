@@ -169,6 +169,8 @@ namespace CalroVex.InstrumentGeneralUI
                 {
                     DocumentManager.CalibrationStateChanged -= DocumentManagerCalibrationStateChanged;
                 }
+
+                ApplicationHelper.DocViewApp.ActiveDocumentChanged -= CalibrationsListPanelActiveDocumentChanged;
             }
         }
 

@@ -143,10 +143,11 @@ namespace CalroVex.InstrumentGeneralUI.Tests
         }
 
         [Fact]
-        public void SelectsTheItemOfTheActiveCalibrationDocument()
+        public void SelectsTheItemOfTheActiveCalibrationDocumentUntilDisposed()
         {
             CalibrationDocumentManager manager = Manager(new Instrument { IsOnline = true });
-            using (CalibrationsListPanel panel = new CalibrationsListPanel(manager))
+            CalibrationsListPanel panel = new CalibrationsListPanel(manager);
+            ListViewItem first = List(panel).Items[0];
             using (Shown(panel))
             {
                 ApplicationHelper.DocViewApp.ActiveDocument = new Document(3, "Force");
@@ -155,6 +156,9 @@ namespace CalroVex.InstrumentGeneralUI.Tests
                 manager.ShowDocument(9);
                 Assert.Equal("Displacement", List(panel).SelectedItems.Cast<ListViewItem>().Single().Text);
             }
+
+            manager.ShowDocument(7);
+            Assert.False(first.Selected);
         }
 
         [Fact]
