@@ -93,15 +93,15 @@ namespace CalroVex.InstrumentGeneralUI
 
         public void CopyVariablesToGraph(PointDataDefinition dataDefinitions)
         {
-            PointDataGraphDefinition graphDefinitions = dataDefinitions.GetGraphDefinition(GraphIndex);
+            PointDataGraphDefinition graphDefinition = dataDefinitions.GetGraphDefinition(GraphIndex);
 
             // Each axis is cleared first, so a null or empty list leaves that axis with no
             // variables.
-            CopyVariablesToAxis(Graph.AxisX1, graphDefinitions.XVariables);
-            CopyVariablesToAxis(Graph.AxisY1, graphDefinitions.GetYVariables(0));
-            CopyVariablesToAxis(Graph.AxisY2, graphDefinitions.GetYVariables(1));
-            CopyVariablesToAxis(Graph.AxisY3, graphDefinitions.GetYVariables(2));
-            CopyVariablesToAxis(Graph.AxisY4, graphDefinitions.GetYVariables(3));
+            CopyVariablesToAxis(Graph.AxisX1, graphDefinition.XVariables);
+            CopyVariablesToAxis(Graph.AxisY1, graphDefinition.GetYVariables(0));
+            CopyVariablesToAxis(Graph.AxisY2, graphDefinition.GetYVariables(1));
+            CopyVariablesToAxis(Graph.AxisY3, graphDefinition.GetYVariables(2));
+            CopyVariablesToAxis(Graph.AxisY4, graphDefinition.GetYVariables(3));
         }
 
         public void ConnectDelayedUpdate()
@@ -329,9 +329,9 @@ namespace CalroVex.InstrumentGeneralUI
 
             if (definition != null)
             {
-                PointDataGraphDefinition graphDefinitions = definition.GetGraphDefinition(GraphIndex);
+                PointDataGraphDefinition graphDefinition = definition.GetGraphDefinition(GraphIndex);
 
-                if (AnyVariablesDefined(graphDefinitions.XVariables))
+                if (AnyVariablesDefined(graphDefinition.XVariables))
                 {
                     someVariablesDefined = true;
                 }
@@ -339,7 +339,7 @@ namespace CalroVex.InstrumentGeneralUI
                 {
                     for (int yIndex = 0; yIndex < 4; yIndex++)
                     {
-                        if (AnyVariablesDefined(graphDefinitions.GetYVariables(yIndex)))
+                        if (AnyVariablesDefined(graphDefinition.GetYVariables(yIndex)))
                         {
                             someVariablesDefined = true;
                             break;
