@@ -365,42 +365,42 @@ namespace CalroVex.InstrumentGeneralUI
         public static Color GetCurveColor(int index, TAGraphControl graph)
         {
             CheckParameter.ForOutOfRange(index, 0, 1, "curve color index");
-            ICurvesManualSettings curve = graph.CurvesDisplaySettings as ICurvesManualSettings;
-            CheckParameter.ForNull(curve, null);
+            ICurvesManualSettings manualSettings = graph.CurvesDisplaySettings as ICurvesManualSettings;
+            CheckParameter.ForNull(manualSettings, null);
 
-            return curve != null ? curve.GetManualSettings(index).Color : Color.Black;
+            return manualSettings != null ? manualSettings.GetManualSettings(index).Color : Color.Black;
         }
 
         public static void SetCurveColor(int index, Color color, TAGraphControl graph)
         {
             CheckParameter.ForOutOfRange(index, 0, 1, "curve color index");
-            ICurvesManualSettings curve = graph.CurvesDisplaySettings as ICurvesManualSettings;
-            CheckParameter.ForNull(curve, null);
+            ICurvesManualSettings manualSettings = graph.CurvesDisplaySettings as ICurvesManualSettings;
+            CheckParameter.ForNull(manualSettings, null);
 
-            if (curve != null)
+            if (manualSettings != null)
             {
-                curve.SetManualColor(index, color);
+                manualSettings.SetManualColor(index, color);
             }
         }
 
         public static int GetCurveThickness(int index, TAGraphControl graph)
         {
             CheckParameter.ForOutOfRange(index, 0, 1, "curve thickness index");
-            ICurvesManualSettings curve = graph.CurvesDisplaySettings as ICurvesManualSettings;
-            CheckParameter.ForNull(curve, null);
-            return curve != null ? curve.GetManualSettings(index).LineStyle.Width : 1;
+            ICurvesManualSettings manualSettings = graph.CurvesDisplaySettings as ICurvesManualSettings;
+            CheckParameter.ForNull(manualSettings, null);
+            return manualSettings != null ? manualSettings.GetManualSettings(index).LineStyle.Width : 1;
         }
 
         public static void SetCurveThickness(int index, int lineThickness, TAGraphControl graph)
         {
             CheckParameter.ForOutOfRange(index, 0, 1, "curve thickness index");
-            ICurvesManualSettings curve = graph.CurvesDisplaySettings as ICurvesManualSettings;
-            CheckParameter.ForNull(curve, null);
+            ICurvesManualSettings manualSettings = graph.CurvesDisplaySettings as ICurvesManualSettings;
+            CheckParameter.ForNull(manualSettings, null);
 
-            if (curve != null)
+            if (manualSettings != null)
             {
                 // Keeps the current line style and replaces only the width.
-                curve.SetManualLineStyle(index, new LineSettings(curve.GetManualSettings(index).LineStyle.LineStyle, lineThickness));
+                manualSettings.SetManualLineStyle(index, new LineSettings(manualSettings.GetManualSettings(index).LineStyle.LineStyle, lineThickness));
             }
         }
 
